@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class MouseLook : MonoBehaviour {
+	
+	void Start () {
+		
+	}
+	
+	void Update () {
+		
+	}
+}
