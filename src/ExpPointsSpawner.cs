@@ -22,7 +22,7 @@ public class ExpPointsSpawner : MonoBehaviour {
 	void Start () {
 		ps=this;
 		
-		indexSpawn=Random.Range(0,Objectman.Length);
+		indexSpawn=Random.Range(0,Objectman.Length-1);
 		objs = new List<GameObject>();
 	}
 	

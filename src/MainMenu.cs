@@ -13,6 +13,13 @@ public class MainMenu : MonoBehaviour,INonSkippableVideoAdListener, IRewardedVid
 	public string Name = string.Empty;
 	bool adShow;
 
+	void Start()
+	{
+		Appodeal.setSkippableVideoCallbacks(this);
+		Appodeal.setNonSkippableVideoCallbacks(this);
+		Appodeal.setRewardedVideoCallbacks(this);
+	}
+
 	public void LoadLevel()
 	{
 		// With an empty name nothing is saved and the scene does not change.
