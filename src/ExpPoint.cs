@@ -86,9 +86,9 @@ public class ExpPoint : MonoBehaviour {
 	}
 	public void colorchange()
 	{
-		StartCoroutine(colorOnDamage());
+		StartCoroutine(colorOnDamage(sr, lC));
 	}
-	private IEnumerator colorOnDamage()
+	public static IEnumerator colorOnDamage(SpriteRenderer sr, Color lC)
 	{
 		if(sr != null)
 			sr.color = new Color(lC.r*0.8f,lC.g*0.8f,lC.b*0.8f);

@@ -93,14 +93,6 @@ public class PlayerStats : MonoBehaviour {
 
 	public void colorchange()
 	{
-		StartCoroutine(colorOnDamage());
-	}
-	private IEnumerator colorOnDamage()
-	{
-		if(sr != null)
-			sr.color = new Color(lC.r*0.8f,lC.g*0.8f,lC.b*0.8f);
-		yield return new WaitForSeconds(0.12f);
-		if(sr != null)
-			sr.color = lC;
+		StartCoroutine(ExpPoint.colorOnDamage(sr, lC));
 	}
 }
