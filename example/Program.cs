@@ -22,6 +22,7 @@ public static class Program
 		Engine.Step();
 	}
 
+	// Every line ends with one step; wait runs the rest.
 	public static void Do(string line)
 	{
 		var w = line.Split(' ');
