@@ -69,7 +69,7 @@ public class MainMenu : MonoBehaviour,INonSkippableVideoAdListener, IRewardedVid
 		}
 	}
 
-	public void onSkippableVideoLoaded(){}
+	public void onSkippableVideoLoaded(){adShow = true;}
 	/// <summary>
 	/// A failed ad load clears adShow, so the next Play press loads scene 1 directly.
 	/// </summary>
@@ -84,7 +84,7 @@ public class MainMenu : MonoBehaviour,INonSkippableVideoAdListener, IRewardedVid
 	/// </summary>
 	public void onSkippableVideoClosed(){Application.LoadLevel(1);}
 
-	public void onNonSkippableVideoLoaded() {}
+	public void onNonSkippableVideoLoaded() {adShow = true;}
 	public void onNonSkippableVideoFailedToLoad(){adShow = false;}
 	public void onNonSkippableVideoShown() {}
 	public void onNonSkippableVideoClosed()
@@ -97,7 +97,7 @@ public class MainMenu : MonoBehaviour,INonSkippableVideoAdListener, IRewardedVid
 	}
 
 
-	public void onRewardedVideoLoaded() {}
+	public void onRewardedVideoLoaded() {adShow = true;}
 	public void onRewardedVideoFailedToLoad() {adShow = false;}
 	public void onRewardedVideoShown() {}
 	public void onRewardedVideoClosed()

@@ -6,8 +6,8 @@ namespace ControlFreak2
 {
 	public static class CF2Input
 	{
-		public static Dictionary<string, float> axes = new Dictionary<string, float>();
-		public static HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		public static Dictionary<string, float> axes = new();
+		public static HashSet<KeyCode> keys = new();
 		public static float GetAxis(string name) => axes.TryGetValue(name, out var v) ? v : 0;
 		public static bool GetKey(KeyCode key) => keys.Contains(key);
 	}

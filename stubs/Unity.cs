@@ -102,9 +102,7 @@ public class Component : Object
 	public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
 }
 
-public class Behaviour : Component { }
-
-public class MonoBehaviour : Behaviour
+public class MonoBehaviour : Component
 {
 	internal bool awake, started;
 	public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
@@ -203,14 +201,14 @@ public class WaitForSeconds
 
 public enum KeyCode { Space }
 
-public class Camera : Behaviour
+public class Camera : Component
 {
 	public static Camera main => Engine.Active<Camera>().FirstOrDefault();
 }
 
 public class Rigidbody2D : Component { public Vector2 velocity; }
 public class SpriteRenderer : Component { public Color color = new Color(1, 1, 1); }
-public class Collider2D : Behaviour { public bool isTrigger; }
+public class Collider2D : Component { public bool isTrigger; }
 public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
 public class Collision2D { public GameObject gameObject; }
 public struct RaycastHit { public Vector3 point; }

@@ -45,6 +45,9 @@ public class GameTests
 			Do("type " + name);
 			Assert.Equal(name.Length == 19, GameObject.Find("Play").GetComponent<UnityEngine.UI.Button>().interactable);
 		}
+		Engine.Active<MainMenu>()[0].onSkippableVideoLoaded();
+		Do("click Play");
+		Assert.False(PlayerInput.myPlayer);
 		Assert.Equal("Ace", Play().Name);
 	}
 
@@ -112,7 +115,7 @@ public class GameTests
 	public void RammingHurtsBothAndAKilledOrbIsReplaced()
 	{
 		var p = Play(true);
-		var orb = Engine.Active<ExpPoint>().First(o => o.AddExp == 10);
+		var orb = OrbInFront(p.GetComponent<PlayerInput>(), 0);
 		p.transform.position = orb.transform.position;
 		Do("wait 0.02");
 		Assert.Equal((98.02f, 9f, 0.9f, true), (p.health, orb.health, orb.HealthBar.localScale.x, orb.HealthBar.parent.gameObject.activeSelf));
