@@ -37,7 +37,7 @@ public class ExpPointsSpawner : MonoBehaviour {
 		if(ObjectsNumber<MaxObject)
 		{
 			Vector3 SpawnPoint=DetectGround(transform.position+new Vector3(Random.Range(-(int)transform.localScale.x/2,(int)transform.localScale.x/2),Random.Range((int)-transform.localScale.y/2,(int)transform.localScale.y/2),0));
-			if(Vector3.Distance(SpawnPoint,(Vector3)PlayerInput.thisObj.transform.position)>5)
+			if(Vector3.Distance(SpawnPoint,PlayerInput.thisObj.transform.position)>5)
 			{
 				SpawnPoint.z+=1;
 				GameObject g=Instantiate(ps.Objectman[indexSpawn],SpawnPoint,Quaternion.identity) as GameObject;
@@ -51,7 +51,7 @@ public class ExpPointsSpawner : MonoBehaviour {
 		if(ObjectsNumberHr==0)
 		{
 			Vector3 SpawnPoint=DetectGround(transform.position+new Vector3(Random.Range(-(int)transform.localScale.x/2,(int)transform.localScale.x/2),Random.Range((int)-transform.localScale.y/2,(int)transform.localScale.y/2),0));
-			if(Vector3.Distance(SpawnPoint,(Vector3)PlayerInput.thisObj.transform.position)>70)
+			if(Vector3.Distance(SpawnPoint,PlayerInput.thisObj.transform.position)>70)
 			{
 				SpawnPoint.z+=1;
 				GameObject g=Instantiate(ps.Objectman[3],SpawnPoint,Quaternion.identity) as GameObject;
@@ -70,10 +70,10 @@ public class ExpPointsSpawner : MonoBehaviour {
 	
 	Vector3 DetectGround(Vector3 position)
 	{
-		RaycastHit tPinfo;
-		if(Physics.Raycast(position,-Vector3.forward,out tPinfo,1000))
+		RaycastHit hitInfo;
+		if(Physics.Raycast(position,-Vector3.forward,out hitInfo,1000))
 		{
-			return tPinfo.point;
+			return hitInfo.point;
 		}
 		else
 		return position;
