@@ -44,10 +44,8 @@ public class ExpPoint : MonoBehaviour {
 			if(!HealthBar.parent.gameObject.activeSelf)
 				HealthBar.parent.gameObject.SetActive(true);
 
-			float vector;
 			// Fraction of health left, e.g. health 30 of maxHealth 60 gives an x scale of 0.5.
-			vector = (health / (maxHealth / 100)) / 100;
-			HealthBar.localScale = new Vector3(vector,1,1);
+			HealthBar.localScale = new Vector3((health / (maxHealth / 100)) / 100,1,1);
 		}
 		if(gameObject && health <= 0)
 		{
