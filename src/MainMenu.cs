@@ -42,7 +42,7 @@ public class MainMenu : MonoBehaviour,INonSkippableVideoAdListener, IRewardedVid
 	}
 	public void MoreG()
 	{
-		Chartboost.showMoreApps(ChartboostSDK.CBLocation.HomeScreen);
+		Chartboost.showMoreApps(CBLocation.HomeScreen);
 	}
 	public void Facebook()
 	{
